@@ -74,9 +74,9 @@ myProfile = {
             Assert.Equal(Expected, profile.InnerXml);
 
             // no stylesheet: no instruction
-            StoreSettings(TestHelpers.NewFolder(), "", "Passive");
+            xml = StoreSettings(TestHelpers.NewFolder(), "", "Passive");
             TestHelpers.OnNewThread(() => new Parser().parseLua());
-            Assert.DoesNotContain("xml-stylesheet", File.ReadAllText(Path.Combine(Config.getConfig()[1], "profile.xml")));
+            Assert.DoesNotContain("xml-stylesheet", File.ReadAllText(xml));
         }
 
         [Fact]
