@@ -255,7 +255,7 @@ namespace luaParser
                 }
                 if (gefunden == true)
                 {
-                    string[] word = str.Split('=');
+                    string[] word = str.Split(new char[] {'='}, 2);
                     if (str.IndexOf("{") >= 0)
                     {
                         // Only one level is counted per line, however many braces it holds. An
@@ -274,8 +274,8 @@ namespace luaParser
                             break;
                         case 2:
                             // In every case, "{" after "=" starts an element and a line with "}"
-                            // but no "=" closes one. Any other line is written as a name/value
-                            // pair.
+                            // but no "=" closes one. Any other line with "=" is written as a
+                            // name/value pair; a line without one, such as a blank line, is skipped.
                             if (word.Length > 1 && word[1].IndexOf("{") >= 0 && !(str.Equals("")))
                             {
                                 xb.startXmlElement("Server");
@@ -296,9 +296,9 @@ namespace luaParser
                             {
                                 xb.closeXmlElement();
                             }
-                            else
+                            else if (word.Length > 1)
                             {
-                                xb.writeXmlValue(cutContent(word[0].Trim(), 0), cutContent(word[1].Trim(), 1));
+                                xb.writeXmlValue(cutBlanks(cutContent(word[0].Trim(), 0)), cutContent(word[1].Trim(), 1));
                             }
                             break;
                         case 4:
@@ -335,9 +335,9 @@ namespace luaParser
                                 xb.closeXmlElement();
                             }
                                 // normalen Wert herausschreiben, abfangen einer falschen Verschachtelung
-                            else
+                            else if (word.Length > 1)
                             {
-                                xb.writeXmlValue(cutContent(word[0].Trim(), 1), cutContent(word[1].Trim(), 1));
+                                xb.writeXmlValue(cutBlanks(cutContent(word[0].Trim(), 0)), cutContent(word[1].Trim(), 1));
                             }
                             break;
                         case 5:
@@ -369,7 +369,7 @@ namespace luaParser
                                 xb.closeXmlElement();
                             }
                                 // normalen Wert herausschreiben, abfangen einer falschen Verschachtelung
-                            else
+                            else if (word.Length > 1)
                             {
                                 trimBlankElements(word[0], word[1], xb);
                             }
@@ -401,7 +401,7 @@ namespace luaParser
                                 xb.closeXmlElement();
                             }
                                 // normalen Wert herausschreiben, abfangen einer falschen Verschachtelung
-                            else
+                            else if (word.Length > 1)
                             {
                                  trimBlankElements(word[0], word[1], xb);
                             }
@@ -428,7 +428,7 @@ namespace luaParser
                                 xb.closeXmlElement();
                             }
                                 // normalen Wert herausschreiben, abfangen einer falschen Verschachtelung
-                            else
+                            else if (word.Length > 1)
                             {
                                 trimBlankElements(word[0], word[1], xb);
                             }
@@ -449,7 +449,7 @@ namespace luaParser
                             }
 
                             // normalen Wert herausschreiben, abfangen einer falschen Verschachtelung
-                            else
+                            else if (word.Length > 1)
                             {
                                 trimBlankElements(word[0], word[1], xb);
                             }

@@ -71,8 +71,11 @@ namespace luaParser
 				FTPC.Put(source, ziel+fileName);
 				FTPC.Quit();
 			} catch(Exception e){
-				// On any failure Quit is not reached; the error is only shown to the user.
 				MessageBox.Show("Fehler beim Upload\nFehler: "+e.Message,"Fehler",MessageBoxButtons.OK);
+				// Schließt die Verbindung, die nach einem Fehler bei Login oder Put noch offen ist.
+				if(FTPC != null){
+					FTPC.Quit();
+				}
 			}
 		}
 

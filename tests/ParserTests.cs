@@ -12,9 +12,12 @@ myProfile = {
 		[""Anton""] = {
 			[""Name""] = ""Anton"",
 			[""Level""] = 70,
+
 			[""Größe""] = ""groß"",
+			[""Gilden Rang""] = ""Offizier"",
 			[""Talents""] = {
 				[""Heilig""] = {
+
 					[""Heilung""] = {
 						[""Rank""] = ""5/5"",
 					},
@@ -42,7 +45,7 @@ myProfile = {
 ";
 
         const string Expected = "<Server name=\"Aegwynn\"><Character name=\"Anton\">"
-            + "<Name>Anton</Name><Level>70</Level><Groesse>groß</Groesse>"
+            + "<Name>Anton</Name><Level>70</Level><Groesse>groß</Groesse><Gilden_Rang>Offizier</Gilden_Rang>"
             + "<Talents><Talent name=\"Heilig\"><Skill name=\"Heilung\"><Rank>5/5</Rank></Skill></Talent></Talents>"
             + "<Professions><Profession name=\"Schmiedekunst\"><SubProfession name=\"Waffen\"><Skill name=\"Klinge\"><Meister>375</Meister></Skill></SubProfession></Profession></Professions>"
             + "<Inventory><Bag1><item1><Name>{Schwert}</Name></item1></Bag1></Inventory>"
