@@ -70,7 +70,7 @@ namespace luaParser
 				// Returns the trimmed text inside the first pair of double quotes, e.g. "Anton"
 				// gives Anton. Empty quotes do not match, so they fall through to the digit
 				// search.
-				return m.ToString().Substring(1, m.Length - 2).Trim();;
+				return m.ToString().Substring(1, m.Length - 2).Trim();
 			}
 			
 			// Prüfen ob nur Zahlen vorhanden sind -> return Result
@@ -78,7 +78,7 @@ namespace luaParser
 			if(m.Success){
 				// Without quotes only the first run of digits is kept, e.g. [12] gives 12 and -5
 				// gives 5. Input with neither quotes nor digits yields "_error".
-				return m.ToString().Trim();;
+				return m.ToString().Trim();
 			}
 			
 			// if there is no match in any above case ^^
@@ -153,7 +153,7 @@ namespace luaParser
 			try{
 				// Empty text, non-digits and values outside the Int32 range all make int.Parse
 				// throw, so they report false.
-				int test = int.Parse(node);
+				int.Parse(node);
 				node_is_integer_value = true;
 			}catch{
 				node_is_integer_value = false;
@@ -198,9 +198,9 @@ namespace luaParser
 				xb.startXmlElement("item" + cutContent(node, 1));
 			}else{
 				// erstes Element ohne Anführungszeichen und ohne Sonderzeichen
-				if(node.IndexOf(" ")>=0){node = node.Replace(" ","");};
+				if(node.IndexOf(" ")>=0){node = node.Replace(" ","");}
 				// Colons are removed because XML reads a colon in a name as a prefix separator.
-				if(node.IndexOf(":")>=0){node = node.Replace(":","");};
+				if(node.IndexOf(":")>=0){node = node.Replace(":","");}
 				xb.startXmlElement(cutContent(node, 0));
 			}
 		}
@@ -239,8 +239,6 @@ namespace luaParser
 			// Variablen für den Abschnitt bzw. die Position in der Datei
 			bool gefunden = false;
             string str;
-			int count=0;
-			int wordLength = 0;
 			bool hasTalents =  false;
 			bool hasProfessions =  false;
             string firstWord = "";
@@ -265,7 +263,6 @@ namespace luaParser
                         bracketMerker++;
                     }
 
-                    count++;
                     // Depth 1 is the profile table, 2 a server, 3 a character, 4 a section such as
                     // Talents, and 5 or more the entries below it.
                     switch (bracketMerker)
@@ -461,7 +458,6 @@ namespace luaParser
                         // own depth.
                         bracketMerker--;
                     }
-                    wordLength++;
                 }
 
                 // wenn die Hauptebene erreicht wird, wird gefunden wieder auf false gesetzt.
