@@ -40,7 +40,7 @@ namespace luaParser
 		}
 		
 		/// <summary>
-		/// Entfernt unnötige Zeichen und gibt den bereighinigten Inhalt zurück.
+		/// Entfernt unnötige Zeichen und gibt den bereinigten Inhalt zurück.
 		/// </summary>
 		public static string cutAhead(string val, int type)
 		{
@@ -126,8 +126,7 @@ namespace luaParser
 			// The pattern matches a backslash followed by a quote, i.e. a Lua escaped quote. It is
 			// removed so it cannot end the quoted span searched in cutAhead, e.g. "Der \"Held\""
 			// becomes "Der Held".
-			string content = Regex.Replace(val, "(\\\\\")", "");
-			return content;
+			return Regex.Replace(val, "(\\\\\")", "");
 		}
 
 		/// <summary>
@@ -219,7 +218,7 @@ namespace luaParser
 			}
 			// config[0] is opened directly as the Lua file. Indices 1 and 2 give the output
 			// directory and file name, and index 3 gives the stylesheet.
-			string content = config[0];	// lua-Verzeichnis
+			string luaFile = config[0];	// lua-Datei
 			// Output zusammenbasteln
          	string output = config[1] + "\\" + config[2];	// xml-Verzeichnis + Dateiname
 
@@ -232,7 +231,7 @@ namespace luaParser
 			bracketMerker = 0;
          	
 			//	Datei öffnen
-			using (StreamReader sr = new StreamReader(content, System.Text.Encoding.UTF8))
+			using (StreamReader sr = new StreamReader(luaFile, System.Text.Encoding.UTF8))
 			{
 
 			/// ****** Schleife in der die Daten aus der Lua-Datei gelesen werden... ******
