@@ -22,8 +22,6 @@ namespace luaParser
 		#region erzeuge Programm und setzte Kontext
 		public MainForm()
 		{
-			// Runs before the menu is built, because the menu state below depends on the stored
-			// settings.
 			Thread.CurrentThread.Name = "luaParser_" + ProgramInfo.VersionString;
 			// Checked before any Config lookup below, so the enable checks read settings of the
 			// current layout.
